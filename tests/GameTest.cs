@@ -11,7 +11,7 @@ using Xunit;
 /// <summary>
 /// Each test starts on empty PlayerPrefs; Start builds the example's scene and runs its first frame.
 /// </summary>
-public abstract class GameTest
+public abstract class GameTest : IDisposable
 {
     protected GameTest()
     {
@@ -19,6 +19,8 @@ public abstract class GameTest
         Application.platform = RuntimePlatform.Android;
         StartApp.showSplashFlg = false;
     }
+
+    public void Dispose() => File.Delete(PlayerPrefs.path);
 
     protected static void Start(int width = 640, int height = 960) => GameScene.Build(width, height);
     protected static void Run(float seconds) => Engine.Run(seconds);
