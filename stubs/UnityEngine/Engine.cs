@@ -40,7 +40,7 @@ namespace UnityEngine
         }
 
         public static List<GameObject> FindAll(string name) => objects.Where(o => o.name == name && o.activeInHierarchy).ToList();
-        public static IEnumerable<GameObject> Roots => objects.Where(o => o.transform.parent == null && o.inScene);
+        public static IEnumerable<GameObject> Roots => objects.Where(o => o.transform.parent == null);
 
         // Keeps the object as a template for Instantiate, out of the running scene.
         public static void MakePrefab(GameObject go)

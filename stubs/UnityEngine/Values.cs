@@ -71,7 +71,6 @@ namespace UnityEngine
 
     public static class Time
     {
-        public static float time => (float)Engine.now;
         public static float deltaTime => Engine.FrameTime;
     }
 
@@ -81,7 +80,7 @@ namespace UnityEngine
         public static int height { get; set; } = 960;
     }
 
-    public enum RuntimePlatform { Android, IPhonePlayer }
+    public enum RuntimePlatform { Android }
 
     public static class Application
     {
