@@ -156,9 +156,9 @@ public class TweenAlpha : UITweener
     {
         float a = Mathf.Lerp(from, to, factor);
         UIWidget w = GetComponent<UIWidget>();
+        if (w != null) { w.alpha = a; return; }
         UIPanel p = GetComponent<UIPanel>();
-        if (w != null) w.alpha = a;
-        else if (p != null) p.alpha = a;
+        if (p != null) p.alpha = a;
     }
 }
 

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's built-in components and attributes (UnityEngine.dll): no renderer,
 // no audio and no physics here; what would play is recorded and printed.
 using System;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -9,15 +10,7 @@ namespace UnityEngine
         public Rect rect = new Rect(0, 0, 1, 1);
         public float orthographicSize = 5;
 
-        public static Camera main
-        {
-            get
-            {
-                foreach (GameObject o in Engine.objects)
-                    if (o.activeInHierarchy && o.GetComponent<Camera>() != null) return o.GetComponent<Camera>();
-                return null;
-            }
-        }
+        public static Camera main => Engine.objects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<Camera>()).FirstOrDefault(c => c != null);
 
         // Orthographic: the camera's position sits at the centre of its rect, orthographicSize is half its height.
         public Vector3 WorldToScreenPoint(Vector3 p)
