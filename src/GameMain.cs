@@ -61,7 +61,8 @@ public class GameMain : MonoBehaviour
         // This branch is for an exact integer multiple of 320x480. At 640x960, dispScale is 2, the
         // banner is 100 px, and adY = -240 + 50 + 21.5 + 5 = -163.5.
         if (((Screen.height / 480.0f) - Mathf.FloorToInt(Screen.height / 480) == 0) 
-            && ((Screen.width / 320.0f) - Mathf.FloorToInt(Screen.width / 320) == 0))
+            && ((Screen.width / 320.0f) - Mathf.FloorToInt(Screen.width / 320) == 0)
+            && (Screen.height / 480 == Screen.width / 320))
         {
             // Integer division is exact here because of the check above.
             dispScale = Screen.height / 480;
@@ -181,6 +182,7 @@ public class GameMain : MonoBehaviour
                 int val = PlayerPrefs.GetInt(Constants.SAVE_MOREGAME_SHOW_CNT);
                 PlayerPrefs.SetInt(Constants.SAVE_MOREGAME_SHOW_CNT, val + 1);            
                 PlayerPrefs.Save();
+                showMoreGamesFlg = false;
             }
         }
     }

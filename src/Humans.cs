@@ -46,7 +46,8 @@ public class Humans : MonoBehaviour {
 		}
 
 		PlayerPrefs.SetInt("showHumanCnt", showHumanCnt);
-		if (showHumanCnt > 0) {
+		// Kept when less than 10 s have passed, so that time still counts at the next start.
+		if (showHumanCnt > 0 && DateTime.Now.Subtract(addHumanDt).TotalSeconds >= 10) {
 			PlayerPrefs.SetString("lastAddHumanDt", DateTime.Now.ToString());
 		}
 		PlayerPrefs.Save();

@@ -17,7 +17,7 @@ public class ShowAds_Click : MonoBehaviour {
 		AdBannerObserver.Initialize(mediaId_android, spotId_android, rotationTime);
 
 #elif (UNITY_IPHONE || UNITY_IOS) && !UNITY_EDITOR
-		AdBannerObserver.Initialize(mediaId,spotId,rotationTime);
+		AdBannerObserver.Initialize(mediaId_iOS,spotId_iOS,rotationTime);
 
 #endif
 }

@@ -44,9 +44,10 @@ public class RuleTests : GameTest
         PlayerPrefs.SetInt(Constants.SAVE_SHOW_HUMAN_CNT, 1);
         PlayerPrefs.SetString(Constants.SAVE_LAST_ADD_HUMAN_DT, SavedTime(0));
         Start();
+        // Of two souls, only the second empties the field: the first is not counted.
         for (int emptying = 1; emptying <= 10; emptying++)
         {
-            while (Humans.Count == 0) Run(1);
+            while (Humans.Count < 2) Run(1);
             foreach (Human_Obj human in Humans) Collect(human);
             Run(0.1f);
             Assert.Equal(emptying == 10, Find("MoreGameWindow") != null);
