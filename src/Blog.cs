@@ -104,7 +104,7 @@ public class Blog : MonoBehaviour
     private void ShowBlog()
     {
         showFlg = true;
-        int ghostRank = PlayerPrefs.GetInt("ghostRank", 1);
+        int ghostRank = PlayerPrefs.GetInt(Constants.SAVE_GHOST_RANK, 1);
         // One grid line holds ghostRank pages, so maxPerLine is also the page count.
         grid.maxPerLine = ghostRank;
         grid.Reposition();
@@ -136,7 +136,7 @@ public class Blog : MonoBehaviour
             return;
         }
         print(-pp.x / 320 - Mathf.FloorToInt(-pp.x / 320));
-        int ghostRank = PlayerPrefs.GetInt("ghostRank", 1);
+        int ghostRank = PlayerPrefs.GetInt(Constants.SAVE_GHOST_RANK, 1);
         if (Mathf.FloorToInt(-pp.x) / 320 > 0)
         {
             Vector3 pp2 = new Vector3(pp.x + 320, pp.y, pp.z);
@@ -165,7 +165,7 @@ public class Blog : MonoBehaviour
 
     void SendTweet()
     {
-        int ghostRank = PlayerPrefs.GetInt("ghostRank", 1);
+        int ghostRank = PlayerPrefs.GetInt(Constants.SAVE_GHOST_RANK, 1);
         // Rank 1 posts the first message.
         SocialConector.PostMessage(SocialConector.ServiceType.Twitter, Constants.TWEET_STRING[ghostRank - 1], "http://www.apps.example/android/index.html");
     }

@@ -29,8 +29,8 @@ public class Ghost : Character {
 	// Use this for initialization
 	private void Start () {
 		oddExp = 0;
-		rank = PlayerPrefs.GetInt("ghostRank", 1);
-		exp = PlayerPrefs.GetInt("ghostEXP", 0);
+		rank = PlayerPrefs.GetInt(Constants.SAVE_GHOST_RANK, 1);
+		exp = PlayerPrefs.GetInt(Constants.SAVE_GHOST_EXP, 0);
 
 		// Rank is 1-based, so every per-rank table is indexed with rank-1 and the saved rank must
 		// stay between 1 and 12.
@@ -91,7 +91,7 @@ public class Ghost : Character {
 	private void addExpGaugeUpdate () {
 		GameMain.moreGameStateRankup = 0;
 		CalcGaugeWidth();
-		PlayerPrefs.SetInt("ghostEXP", exp);
+		PlayerPrefs.SetInt(Constants.SAVE_GHOST_EXP, exp);
 	}
 
 	private void AttackChangeDir () {
@@ -223,8 +223,8 @@ public class Ghost : Character {
 		// If the carried overflow already meets the new rank's maximum, this starts another
 		// rank-up straight away.
 		CalcGaugeWidth();
-		PlayerPrefs.SetInt("ghostRank", rank);
-		PlayerPrefs.SetInt("ghostEXP", exp);
+		PlayerPrefs.SetInt(Constants.SAVE_GHOST_RANK, rank);
+		PlayerPrefs.SetInt(Constants.SAVE_GHOST_EXP, exp);
 		charaSprite.atlas = Constants.GHOST_ATLAS[rank-1];
 		charaSprite.spriteName = Constants.GHOST_SPRITE_NAME[rank-1][0];
 		float sc = Constants.GHOST_SPRITE_SCALE[rank-1];

@@ -22,8 +22,8 @@ public class Humans : MonoBehaviour {
 
 	// Use this for initialization
 	private void Start () {
-		string addDtStr = PlayerPrefs.GetString("lastAddHumanDt", "nodata");
-		int showHumanCnt = PlayerPrefs.GetInt("showHumanCnt", 0);
+		string addDtStr = PlayerPrefs.GetString(Constants.SAVE_LAST_ADD_HUMAN_DT, "nodata");
+		int showHumanCnt = PlayerPrefs.GetInt(Constants.SAVE_SHOW_HUMAN_CNT, 0);
 		if (addDtStr.Equals("nodata")) {
 			// On the very first launch the field starts with 3 humans.
 			showHumanCnt = 3;
@@ -45,10 +45,10 @@ public class Humans : MonoBehaviour {
 			humanList.Add(human);
 		}
 
-		PlayerPrefs.SetInt("showHumanCnt", showHumanCnt);
+		PlayerPrefs.SetInt(Constants.SAVE_SHOW_HUMAN_CNT, showHumanCnt);
 		// Kept when less than 10 s have passed, so that time still counts at the next start.
 		if (showHumanCnt > 0 && DateTime.Now.Subtract(addHumanDt).TotalSeconds >= 10) {
-			PlayerPrefs.SetString("lastAddHumanDt", DateTime.Now.ToString());
+			PlayerPrefs.SetString(Constants.SAVE_LAST_ADD_HUMAN_DT, DateTime.Now.ToString());
 		}
 		PlayerPrefs.Save();
 
@@ -70,8 +70,8 @@ public class Humans : MonoBehaviour {
 		GameObject human = (GameObject)Instantiate(humanPrefab);
 		human.transform.parent = parentPanel.transform;
 		humanList.Add(human);
-		PlayerPrefs.SetInt("showHumanCnt", humanList.Count);
-		PlayerPrefs.SetString("lastAddHumanDt", DateTime.Now.ToString());
+		PlayerPrefs.SetInt(Constants.SAVE_SHOW_HUMAN_CNT, humanList.Count);
+		PlayerPrefs.SetString(Constants.SAVE_LAST_ADD_HUMAN_DT, DateTime.Now.ToString());
 		PlayerPrefs.Save();
 
 		if (humanList.Count < 10) {
@@ -81,7 +81,7 @@ public class Humans : MonoBehaviour {
 
 	public static void SetRemoveArray (GameObject obj) {
 		humanList.Remove(obj);
-		PlayerPrefs.SetInt("showHumanCnt", humanList.Count);
+		PlayerPrefs.SetInt(Constants.SAVE_SHOW_HUMAN_CNT, humanList.Count);
 		PlayerPrefs.Save();
 		HumanCountCheck();
 	}
@@ -93,7 +93,7 @@ public class Humans : MonoBehaviour {
 		if (pause) {
 			// 中断時の処理
 			CancelInvoke("CreateHumanObj");
-			PlayerPrefs.SetInt("showHumanCnt", humanList.Count);
+			PlayerPrefs.SetInt(Constants.SAVE_SHOW_HUMAN_CNT, humanList.Count);
 			PlayerPrefs.Save();
 		} else {
 			// Resume can arrive before Start has built the list.
@@ -102,7 +102,7 @@ public class Humans : MonoBehaviour {
 			}
 
 			int showHumanCnt = 0;
-			string addDtStr = PlayerPrefs.GetString("lastAddHumanDt", "nodata");
+			string addDtStr = PlayerPrefs.GetString(Constants.SAVE_LAST_ADD_HUMAN_DT, "nodata");
 			if (addDtStr.Equals("nodata")) {
 				showHumanCnt = 3;
 			} else if (DateTime.TryParse(addDtStr, out addHumanDt)) {
@@ -120,9 +120,9 @@ public class Humans : MonoBehaviour {
 				humanList.Add(human);
 			}
 
-			PlayerPrefs.SetInt("showHumanCnt", humanList.Count);
+			PlayerPrefs.SetInt(Constants.SAVE_SHOW_HUMAN_CNT, humanList.Count);
 			if (showHumanCnt > 0) {
-				PlayerPrefs.SetString("lastAddHumanDt", DateTime.Now.ToString());
+				PlayerPrefs.SetString(Constants.SAVE_LAST_ADD_HUMAN_DT, DateTime.Now.ToString());
 			}
 			PlayerPrefs.Save();
 		}
