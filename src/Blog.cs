@@ -40,7 +40,7 @@ public class Blog : MonoBehaviour
     void Start()
     {
         showFlg = false;
-        float chOffset = -GameMain.bottomBtY - 163.5f;
+        float chOffset = -GameMain.bottomBtY - Constants.BASE_BOTTOM_BT_POS_Y;
         // The first panel's remaining height fraction also scales the bars. Height 400 with
         // chOffset -100 gives 0.75.
         float scl = (bodyScrl[0].clipRange.w + chOffset) / bodyScrl[0].clipRange.w;
@@ -115,7 +115,7 @@ public class Blog : MonoBehaviour
         // Pages are named with two digits, so rank 5 looks up "rank05".
         GameObject popObj = GameObject.Find("rank" + ghostRank.ToString("D2"));
         newSprite.transform.parent = popObj.transform;
-        newSprite.transform.localPosition = new Vector3(-80, 187, -55);
+        newSprite.transform.localPosition = new Vector3(Constants.BASE_NEW_SPRITE_POS_X, Constants.BASE_NEW_SPRITE_POS_Y, Constants.BASE_NEW_SPRITE_POS_Z);
         Animation ani = this.gameObject.GetComponent<Animation>();
         ani.Play("showBlog");
     }

@@ -13,7 +13,7 @@ public class Constants : MonoBehaviour {
     /// <summary>
     /// Pi held at float precision and widened to double.
     /// </summary>
-    public const double PI = 3.1415927410125732;
+    public const double PI = Mathf.PI;
 
     /// <summary>
     /// Logical screen size; GameMain scales the device screen from it.

@@ -60,12 +60,12 @@ public class GameMain : MonoBehaviour
         float adY = 0;
         // This branch is for an exact integer multiple of 320x480. At 640x960, dispScale is 2, the
         // banner is 100 px, and adY = -240 + 50 + 21.5 + 5 = -163.5.
-        if (((Screen.height / 480.0f) - Mathf.FloorToInt(Screen.height / 480) == 0) 
-            && ((Screen.width / 320.0f) - Mathf.FloorToInt(Screen.width / 320) == 0)
-            && (Screen.height / 480 == Screen.width / 320))
+        if (((Screen.height / (float)Constants.DISP_Y) - Mathf.FloorToInt(Screen.height / Constants.DISP_Y) == 0) 
+            && ((Screen.width / (float)Constants.DISP_X) - Mathf.FloorToInt(Screen.width / Constants.DISP_X) == 0)
+            && (Screen.height / Constants.DISP_Y == Screen.width / Constants.DISP_X))
         {
             // Integer division is exact here because of the check above.
-            dispScale = Screen.height / 480;
+            dispScale = Screen.height / Constants.DISP_Y;
             float hmdsh = Constants.AD_BUNNER_SIZE_Y * dispScale;
 
             adY = -(Constants.DISP_Y / 2) + (hmdsh / dispScale) + Constants.BOTTOM_BT_SIZE_Y/2 + 5;
@@ -75,8 +75,8 @@ public class GameMain : MonoBehaviour
         {
             // 幅に合わせる場合と高さに合わせる場合がある
             // 両方計算して小さいほうで整える
-            float scaleW = Screen.width / 320.0f;
-            float scaleH = Screen.height / 480.0f;
+            float scaleW = Screen.width / (float)Constants.DISP_X;
+            float scaleH = Screen.height / (float)Constants.DISP_Y;
 
             // The smaller scale makes the whole 320x480 area fit, leaving bands on the other axis.
             if (scaleW < scaleH)
@@ -97,7 +97,7 @@ public class GameMain : MonoBehaviour
             // 112.5 and the overlap 12.5, or 5.56 logical units, so adY is about -207.9. A band
             // wider than the banner makes the overlap negative and lowers the buttons into the
             // band.
-            float sukima = (Screen.height - (480 * dispScale)) / 2;
+            float sukima = (Screen.height - (Constants.DISP_Y * dispScale)) / 2;
             print("sukima:" + sukima);
             dbg_bottom.text = "bottom:" + sukima;
 

@@ -35,7 +35,7 @@ public class Ghost : Character {
 		// Rank is 1-based, so every per-rank table is indexed with rank-1 and the saved rank must
 		// stay between 1 and 12.
 		charaSprite.atlas = Constants.GHOST_ATLAS[rank-1];
-		charaSprite.spriteName = Constants.GHOST_SPRITE_NAME[rank-1][0];
+		charaSprite.spriteName = Constants.GHOST_SPRITE_NAME[rank-1][Constants.SPRITE_ARRAY_NO_WORK01];
 		float sc = Constants.GHOST_SPRITE_SCALE[rank-1];
 		transform.gameObject.transform.localScale = new Vector3(sc, sc, 1f);
 		charaSprite.MakePixelPerfect();
@@ -46,13 +46,13 @@ public class Ghost : Character {
 	
 	// Update is called once per frame
 	private void Update () {
-		GameMain.moreGameStateRankup = 1;
+		GameMain.moreGameStateRankup = Constants.MORE_GAME_RANKUP_STATE_NUTORAL;
 		if (attFlg && attObj != null) {
 			CancelInvoke("ChangeMoveState");
 			MoveComponentDestroy();
 
 			TweenPosition tp = gameObject.AddComponent<TweenPosition>();
-			tp.duration = 0.5f;
+			tp.duration = Constants.ATTACK_MOVE_TIME;
 			tp.from = gameObject.transform.localPosition;
 			AttackChangeDir();
 			Vector3 arrPos = attObj.transform.localPosition;
@@ -89,7 +89,7 @@ public class Ghost : Character {
 	}
 
 	private void addExpGaugeUpdate () {
-		GameMain.moreGameStateRankup = 0;
+		GameMain.moreGameStateRankup = Constants.MORE_GAME_RANKUP_STATE_NOMAL;
 		CalcGaugeWidth();
 		PlayerPrefs.SetInt(Constants.SAVE_GHOST_EXP, exp);
 	}
@@ -108,11 +108,11 @@ public class Ghost : Character {
 
 		attObj = null;
 		UISpriteAnimation ua = charaSprite.gameObject.AddComponent<UISpriteAnimation>();
-		ua.framesPerSecond = 10;
+		ua.framesPerSecond = Constants.GHOST_ATTACK_ANIM_FRAME;
 		ua.namePrefix = "att";
 		if (GameMain.sound) attSE.PlayOneShot(attSE.clip);
 		// The attack animation runs for 3 s before wandering resumes.
-		Invoke("ChangeMoveState", 3);
+		Invoke("ChangeMoveState", Constants.ATTACK_TIME);
 	}
 
 	/// <summary>
@@ -126,13 +126,13 @@ public class Ghost : Character {
 		int st = UnityEngine.Random.Range(0, 2);
 		int wt = UnityEngine.Random.Range(1, 4);
 		if (st == 0) {
-			state = 0;
-			charaSprite.spriteName = Constants.GHOST_SPRITE_NAME[rank-1][0];
+			state = Constants.STATE_IDOL;
+			charaSprite.spriteName = Constants.GHOST_SPRITE_NAME[rank-1][Constants.SPRITE_ARRAY_NO_WORK01];
 			float sc = Constants.GHOST_SPRITE_SCALE[rank-1];
 			transform.gameObject.transform.localScale = new Vector3(sc, sc, 1f);
 			charaSprite.MakePixelPerfect();
 		} else if (st == 1) {
-			state = 1;
+			state = Constants.STATE_MOVE;
 
 			TweenPosition tp = gameObject.AddComponent<TweenPosition>();
 			tp.duration = wt;
@@ -152,7 +152,7 @@ public class Ghost : Character {
 	/// 移動に関する他のコンポーネントを削除する
 	/// </summary>
 	protected override void MoveComponentDestroy () {
-		charaSprite.spriteName = Constants.GHOST_SPRITE_NAME[rank-1][0];
+		charaSprite.spriteName = Constants.GHOST_SPRITE_NAME[rank-1][Constants.SPRITE_ARRAY_NO_WORK01];
 		float sc = Constants.GHOST_SPRITE_SCALE[rank-1];
 		transform.gameObject.transform.localScale = new Vector3(sc, sc, 1f);
 		charaSprite.MakePixelPerfect();
@@ -171,7 +171,7 @@ public class Ghost : Character {
 
 	public static void CalcAddExp () {
 		// Each collected soul is worth 4 experience.
-		addExp += 4;
+		addExp += Constants.EXP_BASE;
 	}
 
 	private void CalcGaugeWidth () {
@@ -182,8 +182,8 @@ public class Ghost : Character {
 			oddExp = exp - maxExp;
 			exp = maxExp;
 			// At rank 12 the gauge stays full and no further rank-up starts.
-			if (rank < 12) {
-				GameMain.moreGameStateRankup = 2;
+			if (rank < Constants.MAX_RANK) {
+				GameMain.moreGameStateRankup = Constants.MORE_GAME_RANKUP_STATE_RANKUP;
 				RankUp();
 			}
 		}
@@ -203,7 +203,7 @@ public class Ghost : Character {
 		ta.to = 1f;
 
 		TweenPosition tp = gameObject.AddComponent<TweenPosition>();
-		tp.duration = 1.0f;
+		tp.duration = Constants.RANK_UP_MOVE_CENTER_TIME;
 		Vector3 pos = gameObject.transform.localPosition;
 		tp.from = new Vector3(pos.x, pos.y, -40);
 		tp.to = new Vector3(0, 0, -40);
@@ -215,7 +215,7 @@ public class Ghost : Character {
 		MoveComponentDestroy();
 		rank++;
 		// When this step reaches rank 12, exp is neither reset nor given the carried overflow.
-		if (rank < 12) {
+		if (rank < Constants.MAX_RANK) {
 			exp = 0;
 			exp += oddExp;
 			oddExp = 0;
@@ -226,13 +226,13 @@ public class Ghost : Character {
 		PlayerPrefs.SetInt(Constants.SAVE_GHOST_RANK, rank);
 		PlayerPrefs.SetInt(Constants.SAVE_GHOST_EXP, exp);
 		charaSprite.atlas = Constants.GHOST_ATLAS[rank-1];
-		charaSprite.spriteName = Constants.GHOST_SPRITE_NAME[rank-1][0];
+		charaSprite.spriteName = Constants.GHOST_SPRITE_NAME[rank-1][Constants.SPRITE_ARRAY_NO_WORK01];
 		float sc = Constants.GHOST_SPRITE_SCALE[rank-1];
 		transform.gameObject.transform.localScale = new Vector3(sc, sc, 1f);
 		charaSprite.MakePixelPerfect();
 
 		TweenColor tc = charaSprite.gameObject.AddComponent<TweenColor>();
-		tc.duration = 3;
+		tc.duration = Constants.RANK_UP_START_CHANGE_SPRITE;
 		// From and to are both black, so this tween only holds the new form dark for 3 s before
 		// FadeoutRankUpSprite reveals it.
 		tc.from = Color.black;
@@ -249,7 +249,7 @@ public class Ghost : Character {
 		// rank-2 is the form before the rank-up. It is valid because rank is at least 2 after the
 		// increment.
 		prevGhost.atlas = Constants.GHOST_ATLAS[rank-2];
-		prevGhost.spriteName = Constants.GHOST_SPRITE_NAME[rank-2][0];
+		prevGhost.spriteName = Constants.GHOST_SPRITE_NAME[rank-2][Constants.SPRITE_ARRAY_NO_WORK01];
 		float sc2 = Constants.GHOST_SPRITE_SCALE[rank-2];
 		prevGhostPanel.gameObject.transform.localScale = new Vector3(sc2, sc2, 1f);
 		prevGhost.MakePixelPerfect();
@@ -271,14 +271,14 @@ public class Ghost : Character {
 		tc.callWhenFinished = "rankupBackDisable";
 
 		TweenAlpha ta = prevGhost.gameObject.AddComponent<TweenAlpha>();
-		ta.duration = 3;
+		ta.duration = Constants.RANK_UP_FADEOUT_PREV_SPRITE;
 		ta.from = 1f;
 		ta.to = 0.01f;
 	}
 
 	private void rankupBackDisable () {
 		TweenAlpha ta = rankupBackPanel.gameObject.AddComponent<TweenAlpha>();
-		ta.duration = 1.0f;
+		ta.duration = Constants.RANK_UP_RANKUP_BACK_DISABLE;
 		ta.from = 1f;
 		ta.to = 0.01f;
 		ta.eventReceiver = gameObject;

@@ -14,8 +14,8 @@ public class Human_Obj : Character {
 	private void Start () {
 		transform.gameObject.transform.localScale = new Vector3(0.4f, 0.4f, 1f);
 		// Integer Range gives an x of -110..109. Y runs from just above the bottom buttons
-		// (bottomBtY + 21.5 + half the sprite height) to 140.
-		Vector3 pos = new Vector3(UnityEngine.Random.Range(-110, 110), UnityEngine.Random.Range(GameMain.bottomBtY+21.5f+CalcSpriteSize().y/2, 140), 0);
+		// (bottomBtY + half the button height + half the sprite height) to 140.
+		Vector3 pos = new Vector3(UnityEngine.Random.Range(-110, 110), UnityEngine.Random.Range(GameMain.bottomBtY+Constants.BOTTOM_BT_SIZE_Y/2+CalcSpriteSize().y/2, 140), 0);
 		transform.gameObject.transform.localPosition = new Vector3(pos.x, pos.y, calcZ(pos.y));
 
 		// フィールド内の待機・移動する人間を表示する処理
@@ -39,10 +39,10 @@ public class Human_Obj : Character {
 		int st = UnityEngine.Random.Range(0, 2);
 		int wt = UnityEngine.Random.Range(1, 4);
 		if (st == 0) {
-			state = 0;
-			charaSprite.spriteName = Constants.HUMAN_SPRITE_NAME[type][0];
+			state = Constants.STATE_IDOL;
+			charaSprite.spriteName = Constants.HUMAN_SPRITE_NAME[type][Constants.SPRITE_ARRAY_NO_WORK01];
 		} else if (st == 1) {
-			state = 1;
+			state = Constants.STATE_MOVE;
 
 			TweenPosition tp = gameObject.AddComponent<TweenPosition>();
 			tp.duration = wt;
@@ -62,7 +62,7 @@ public class Human_Obj : Character {
 	/// 移動に関する他のコンポーネントを削除する
 	/// </summary>
 	protected override void MoveComponentDestroy () {
-		charaSprite.spriteName = Constants.HUMAN_SPRITE_NAME[type][0];
+		charaSprite.spriteName = Constants.HUMAN_SPRITE_NAME[type][Constants.SPRITE_ARRAY_NO_WORK01];
 
 		UISpriteAnimation ua = gameObject.GetComponentInChildren<UISpriteAnimation>();
 		if (ua != null) Destroy(ua);
@@ -73,8 +73,8 @@ public class Human_Obj : Character {
 	private void OnClick () {
 		// Only idle or walking humans react to the first tap. In state 4 taps are ignored until
 		// the soul appears.
-		if (state == 0 || state == 1) {
-			state = 4;
+		if (state == Constants.STATE_IDOL || state == Constants.STATE_MOVE) {
+			state = Constants.STATE_DAMAGE;
 			// The unnamed CancelInvoke stops every pending call on this object, including
 			// ChangeMoveState.
 			CancelInvoke();
@@ -84,11 +84,11 @@ public class Human_Obj : Character {
 			Ghost.MoveObject(gameObject);
 
 			// 0.5 s matches the length of the ghost's approach tween.
-			Invoke("DamageMotion", 0.5f);
+			Invoke("DamageMotion", Constants.ATTACK_MOVE_TIME);
 		}
 
-		if (state == 5) {
-			state = 6;
+		if (state == Constants.STATE_SOUL) {
+			state = Constants.STATE_DEAD;
 			// 気絶状態から通常モードに戻る
 			GameObject ghost = GameObject.Find("Ghost");
 			TweenPosition tp = gameObject.AddComponent<TweenPosition>();
@@ -99,12 +99,12 @@ public class Human_Obj : Character {
 			TweenAlpha ta = soulSprite.gameObject.AddComponent<TweenAlpha>();
 			ta.from = 1;
 			ta.to = 0.01f;
-			ta.duration = 1.0f;
+			ta.duration = Constants.SOUL_FADEOUT_TIME;
 
 			// The human is removed from the list right away so the spawner can refill, while the
 			// soul fades for 1 s before the object is destroyed.
 			Humans.SetRemoveArray(gameObject);
-			Destroy(gameObject, 1.0f);
+			Destroy(gameObject, Constants.SOUL_FADEOUT_TIME);
 
 			// 幽霊の経験値を得るためにここで処理
 			Ghost.CalcAddExp();
@@ -112,7 +112,7 @@ public class Human_Obj : Character {
 	}
 
 	private void DamageMotion () {
-		charaSprite.spriteName = Constants.HUMAN_SPRITE_NAME[type][2];
+		charaSprite.spriteName = Constants.HUMAN_SPRITE_NAME[type][Constants.SPRITE_ARRAY_NO_DAM01];
 
 		GameObject ghost = GameObject.Find("Ghost");
 		Vector3 ghostPos = ghost.transform.localPosition;
@@ -124,7 +124,7 @@ public class Human_Obj : Character {
 
 		Vector3 soulsPrTrans = soulSprite.transform.localPosition;
 		Vector3 yourPos = gameObject.transform.localPosition;
-		if (dir == -1) soulsPrTrans = new Vector3(-soulsPrTrans.x, soulsPrTrans.y, soulsPrTrans.z);
+		if (dir == Constants.DIR_RIGHT) soulsPrTrans = new Vector3(-soulsPrTrans.x, soulsPrTrans.y, soulsPrTrans.z);
 		// Keeps the soul offset combined with the human's x inside -160..160. For example, an
 		// offset of -60 with a term of -120 gives -180, so the offset is pulled back by 20 to -40.
 		if (soulsPrTrans.x + (-dir*yourPos.x) < -160) {
@@ -152,17 +152,17 @@ public class Human_Obj : Character {
 	/// 攻撃された時に発生する魂を徐々に表示する
 	/// </summary>
 	private void FadeInSoulSprite () {
-		state = 5;
+		state = Constants.STATE_SOUL;
 		TweenAlpha charaTa = charaSprite.gameObject.AddComponent<TweenAlpha>();
 		charaTa.from = 1;
 		charaTa.to = 0.01f;
-		charaTa.duration = 1.0f;
+		charaTa.duration = Constants.HUMAN_FADEOUT_TIME;
 
 		soulSprite.gameObject.SetActive(true);
 		TweenAlpha ssTa = soulSprite.gameObject.AddComponent<TweenAlpha>();
 		ssTa.from = 0.01f;
 		ssTa.to = 1;
-		ssTa.duration = 1.0f;
+		ssTa.duration = Constants.SOUL_FADEIN_TIME;
 
 		BoxCollider bc = gameObject.GetComponent<BoxCollider>();
 		// The collider moves onto the soul and is resized, so the second tap has to hit the soul.

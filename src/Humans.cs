@@ -26,15 +26,15 @@ public class Humans : MonoBehaviour {
 		int showHumanCnt = PlayerPrefs.GetInt(Constants.SAVE_SHOW_HUMAN_CNT, 0);
 		if (addDtStr.Equals("nodata")) {
 			// On the very first launch the field starts with 3 humans.
-			showHumanCnt = 3;
+			showHumanCnt = Constants.FIRST_HUMAN_CNT;
 		} else if (DateTime.TryParse(addDtStr, out addHumanDt)) {
 			TimeSpan ts = DateTime.Now.Subtract(addHumanDt);
 			// One human per full 10 s away. For example, 35 s adds 3, and the total is capped at
 			// 10.
-			int intervalCnt = (int)Mathf.FloorToInt((float)ts.TotalSeconds / 10.0f);	// 10は10秒
+			int intervalCnt = (int)Mathf.FloorToInt((float)ts.TotalSeconds / Constants.ADD_HUMAN_TIME);	// 10は10秒
 			showHumanCnt += intervalCnt;
-			if (showHumanCnt > 10) {
-				showHumanCnt = 10;
+			if (showHumanCnt > Constants.MAX_HUMAN_CNT) {
+				showHumanCnt = Constants.MAX_HUMAN_CNT;
 			}
 		}
 
@@ -47,21 +47,21 @@ public class Humans : MonoBehaviour {
 
 		PlayerPrefs.SetInt(Constants.SAVE_SHOW_HUMAN_CNT, showHumanCnt);
 		// Kept when less than 10 s have passed, so that time still counts at the next start.
-		if (showHumanCnt > 0 && DateTime.Now.Subtract(addHumanDt).TotalSeconds >= 10) {
+		if (showHumanCnt > 0 && DateTime.Now.Subtract(addHumanDt).TotalSeconds >= Constants.ADD_HUMAN_TIME) {
 			PlayerPrefs.SetString(Constants.SAVE_LAST_ADD_HUMAN_DT, DateTime.Now.ToString());
 		}
 		PlayerPrefs.Save();
 
-		if (showHumanCnt < 10) {
-			Invoke("CreateHumanObj", 10);
+		if (showHumanCnt < Constants.MAX_HUMAN_CNT) {
+			Invoke("CreateHumanObj", Constants.ADD_HUMAN_TIME);
 		}
 	}
 	
 	// Update is called once per frame
 	private void Update () {
 		// Restarts the 10 s timer after a removal drops the count below 10.
-		if (!IsInvoking("CreateHumanObj") && humanList.Count < 10) {
-			Invoke("CreateHumanObj", 10);
+		if (!IsInvoking("CreateHumanObj") && humanList.Count < Constants.MAX_HUMAN_CNT) {
+			Invoke("CreateHumanObj", Constants.ADD_HUMAN_TIME);
 		}
 	}
 
@@ -74,8 +74,8 @@ public class Humans : MonoBehaviour {
 		PlayerPrefs.SetString(Constants.SAVE_LAST_ADD_HUMAN_DT, DateTime.Now.ToString());
 		PlayerPrefs.Save();
 
-		if (humanList.Count < 10) {
-			Invoke("CreateHumanObj", 10);
+		if (humanList.Count < Constants.MAX_HUMAN_CNT) {
+			Invoke("CreateHumanObj", Constants.ADD_HUMAN_TIME);
 		}
 	}
 
@@ -104,13 +104,13 @@ public class Humans : MonoBehaviour {
 			int showHumanCnt = 0;
 			string addDtStr = PlayerPrefs.GetString(Constants.SAVE_LAST_ADD_HUMAN_DT, "nodata");
 			if (addDtStr.Equals("nodata")) {
-				showHumanCnt = 3;
+				showHumanCnt = Constants.FIRST_HUMAN_CNT;
 			} else if (DateTime.TryParse(addDtStr, out addHumanDt)) {
 				TimeSpan ts = DateTime.Now.Subtract(addHumanDt);
-				showHumanCnt = (int)Mathf.FloorToInt((float)ts.TotalSeconds / 10.0f);	// 10は10秒
+				showHumanCnt = (int)Mathf.FloorToInt((float)ts.TotalSeconds / Constants.ADD_HUMAN_TIME);	// 10は10秒
 				// Caps the number added so the total never goes over 10.
-				if (humanList.Count + showHumanCnt > 10) {
-					showHumanCnt = 10 - humanList.Count;
+				if (humanList.Count + showHumanCnt > Constants.MAX_HUMAN_CNT) {
+					showHumanCnt = Constants.MAX_HUMAN_CNT - humanList.Count;
 				}
 			}
 
