@@ -65,7 +65,7 @@ public class Blog : MonoBehaviour
         {
             return;
         }
-        Vector3 pp = body.gameObject.transform.localPosition;
+        Vector3 pp = body.transform.localPosition;
         // Arrows update only when the body sits exactly on a 320-unit page, not mid-tween. Page 0
         // hides left, and page maxPerLine - 1 hides right.
         if (-pp.x / 320 - Mathf.FloorToInt(-pp.x / 320) == 0)
@@ -129,18 +129,17 @@ public class Blog : MonoBehaviour
 
     private void LeftArrow()
     {
-        Vector3 pp = body.gameObject.transform.localPosition;
+        Vector3 pp = body.transform.localPosition;
         // Presses made while the body is between pages are ignored.
         if (-pp.x / 320 - Mathf.Floor(-pp.x / 320) != 0)
         {
             return;
         }
         print(-pp.x / 320 - Mathf.FloorToInt(-pp.x / 320));
-        int ghostRank = PlayerPrefs.GetInt(Constants.SAVE_GHOST_RANK, 1);
         if (Mathf.FloorToInt(-pp.x) / 320 > 0)
         {
             Vector3 pp2 = new Vector3(pp.x + 320, pp.y, pp.z);
-            TweenPosition.Begin(body.gameObject, 0.5f, pp2);
+            TweenPosition.Begin(body, 0.5f, pp2);
             // Set clip range
             panel.clipRange = new Vector4(-(pp.x + 320), 28, 320, 356);
         }
@@ -148,7 +147,7 @@ public class Blog : MonoBehaviour
 
     private void RightArrow()
     {
-        Vector3 pp = body.gameObject.transform.localPosition;
+        Vector3 pp = body.transform.localPosition;
         if (-pp.x / 320 - Mathf.FloorToInt(-pp.x / 320) != 0)
         {
             return;
@@ -157,7 +156,7 @@ public class Blog : MonoBehaviour
         if (Mathf.FloorToInt(-pp.x) / 320 < grid.maxPerLine - 1)
         {
             Vector3 pp2 = new Vector3(pp.x - 320, pp.y, pp.z);
-            TweenPosition.Begin(body.gameObject, 0.5f, pp2);
+            TweenPosition.Begin(body, 0.5f, pp2);
             // Set clip range
             panel.clipRange = new Vector4(-(pp.x - 320), 28, 320, 356);
         }
@@ -172,10 +171,10 @@ public class Blog : MonoBehaviour
 
     void OnPress()
     {
-        Vector3 pp = body.gameObject.transform.localPosition;
+        Vector3 pp = body.transform.localPosition;
         if (-pp.x / 320 - Mathf.Floor(-pp.x / 320) != 0)
         {
-            body.gameObject.transform.localPosition = new Vector3(Mathf.FloorToInt(pp.x), pp.y, pp.z);
+            body.transform.localPosition = new Vector3(Mathf.FloorToInt(pp.x), pp.y, pp.z);
         }
     }
 }

@@ -37,7 +37,7 @@ public class Ghost : Character {
 		charaSprite.atlas = Constants.GHOST_ATLAS[rank-1];
 		charaSprite.spriteName = Constants.GHOST_SPRITE_NAME[rank-1][Constants.SPRITE_ARRAY_NO_WORK01];
 		float sc = Constants.GHOST_SPRITE_SCALE[rank-1];
-		transform.gameObject.transform.localScale = new Vector3(sc, sc, 1f);
+		transform.localScale = new Vector3(sc, sc, 1f);
 		charaSprite.MakePixelPerfect();
 
 		ChangeMoveState();
@@ -129,7 +129,7 @@ public class Ghost : Character {
 			state = Constants.STATE_IDOL;
 			charaSprite.spriteName = Constants.GHOST_SPRITE_NAME[rank-1][Constants.SPRITE_ARRAY_NO_WORK01];
 			float sc = Constants.GHOST_SPRITE_SCALE[rank-1];
-			transform.gameObject.transform.localScale = new Vector3(sc, sc, 1f);
+			transform.localScale = new Vector3(sc, sc, 1f);
 			charaSprite.MakePixelPerfect();
 		} else if (st == 1) {
 			state = Constants.STATE_MOVE;
@@ -154,7 +154,7 @@ public class Ghost : Character {
 	protected override void MoveComponentDestroy () {
 		charaSprite.spriteName = Constants.GHOST_SPRITE_NAME[rank-1][Constants.SPRITE_ARRAY_NO_WORK01];
 		float sc = Constants.GHOST_SPRITE_SCALE[rank-1];
-		transform.gameObject.transform.localScale = new Vector3(sc, sc, 1f);
+		transform.localScale = new Vector3(sc, sc, 1f);
 		charaSprite.MakePixelPerfect();
 
 		UISpriteAnimation ua = gameObject.GetComponentInChildren<UISpriteAnimation>();
@@ -187,7 +187,7 @@ public class Ghost : Character {
 				RankUp();
 			}
 		}
-		gaugeSprite.fillAmount = (float)exp / (float)maxExp;
+		gaugeSprite.fillAmount = (float)exp / maxExp;
 		Gauge.UpdateGaugeNumber(exp, maxExp);
 	}
 
@@ -228,7 +228,7 @@ public class Ghost : Character {
 		charaSprite.atlas = Constants.GHOST_ATLAS[rank-1];
 		charaSprite.spriteName = Constants.GHOST_SPRITE_NAME[rank-1][Constants.SPRITE_ARRAY_NO_WORK01];
 		float sc = Constants.GHOST_SPRITE_SCALE[rank-1];
-		transform.gameObject.transform.localScale = new Vector3(sc, sc, 1f);
+		transform.localScale = new Vector3(sc, sc, 1f);
 		charaSprite.MakePixelPerfect();
 
 		TweenColor tc = charaSprite.gameObject.AddComponent<TweenColor>();
@@ -284,7 +284,7 @@ public class Ghost : Character {
 		ta.eventReceiver = gameObject;
 		ta.callWhenFinished = "EndRankup";
 
-		transform.gameObject.transform.localPosition = new Vector3(0, 0, calcZ(0));
+		transform.localPosition = new Vector3(0, 0, calcZ(0));
 	}
 
 	private void EndRankup () {

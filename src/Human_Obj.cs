@@ -12,11 +12,11 @@ public class Human_Obj : Character {
 
 	// Use this for initialization
 	private void Start () {
-		transform.gameObject.transform.localScale = new Vector3(0.4f, 0.4f, 1f);
+		transform.localScale = new Vector3(0.4f, 0.4f, 1f);
 		// Integer Range gives an x of -110..109. Y runs from just above the bottom buttons
 		// (bottomBtY + half the button height + half the sprite height) to 140.
 		Vector3 pos = new Vector3(UnityEngine.Random.Range(-110, 110), UnityEngine.Random.Range(GameMain.bottomBtY+Constants.BOTTOM_BT_SIZE_Y/2+CalcSpriteSize().y/2, 140), 0);
-		transform.gameObject.transform.localPosition = new Vector3(pos.x, pos.y, calcZ(pos.y));
+		transform.localPosition = new Vector3(pos.x, pos.y, calcZ(pos.y));
 
 		// フィールド内の待機・移動する人間を表示する処理
 		type = UnityEngine.Random.Range(0, 2);
@@ -117,9 +117,8 @@ public class Human_Obj : Character {
 		GameObject ghost = GameObject.Find("Ghost");
 		Vector3 ghostPos = ghost.transform.localPosition;
 		float rad = Mathf.Atan2(ghostPos.y - transform.localPosition.y, ghostPos.x - transform.localPosition.x);
-		int ang = (int)(rad * Mathf.Rad2Deg);
-		if (ang < 0) ang += 360;
-		angle = ang;
+		angle = (int)(rad * Mathf.Rad2Deg);
+		if (angle < 0) angle += 360;
 		changeSpriteDir();
 
 		Vector3 soulsPrTrans = soulSprite.transform.localPosition;

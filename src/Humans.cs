@@ -31,7 +31,7 @@ public class Humans : MonoBehaviour {
 			TimeSpan ts = DateTime.Now.Subtract(addHumanDt);
 			// One human per full 10 s away. For example, 35 s adds 3, and the total is capped at
 			// 10.
-			int intervalCnt = (int)Mathf.FloorToInt((float)ts.TotalSeconds / Constants.ADD_HUMAN_TIME);	// 10は10秒
+			int intervalCnt = Mathf.FloorToInt((float)ts.TotalSeconds / Constants.ADD_HUMAN_TIME);	// 10は10秒
 			showHumanCnt += intervalCnt;
 			if (showHumanCnt > Constants.MAX_HUMAN_CNT) {
 				showHumanCnt = Constants.MAX_HUMAN_CNT;
@@ -107,7 +107,7 @@ public class Humans : MonoBehaviour {
 				showHumanCnt = Constants.FIRST_HUMAN_CNT;
 			} else if (DateTime.TryParse(addDtStr, out addHumanDt)) {
 				TimeSpan ts = DateTime.Now.Subtract(addHumanDt);
-				showHumanCnt = (int)Mathf.FloorToInt((float)ts.TotalSeconds / Constants.ADD_HUMAN_TIME);	// 10は10秒
+				showHumanCnt = Mathf.FloorToInt((float)ts.TotalSeconds / Constants.ADD_HUMAN_TIME);	// 10は10秒
 				// Caps the number added so the total never goes over 10.
 				if (humanList.Count + showHumanCnt > Constants.MAX_HUMAN_CNT) {
 					showHumanCnt = Constants.MAX_HUMAN_CNT - humanList.Count;

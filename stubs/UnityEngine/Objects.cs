@@ -27,7 +27,6 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         internal bool inScene = true;
         public Transform transform { get; }
-        public GameObject gameObject => this;
         public bool activeSelf { get; internal set; } = true;
         public bool activeInHierarchy => activeSelf && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
