@@ -66,9 +66,9 @@ public class GameMain : MonoBehaviour
         {
             // Integer division is exact here because of the check above.
             dispScale = Screen.height / Constants.DISP_Y;
-            float hmdsh = Constants.AD_BUNNER_SIZE_Y * dispScale;
+            float bannerHeight = Constants.AD_BUNNER_SIZE_Y * dispScale;
 
-            adY = -(Constants.DISP_Y / 2) + (hmdsh / dispScale) + Constants.BOTTOM_BT_SIZE_Y/2 + 5;
+            adY = -(Constants.DISP_Y / 2) + (bannerHeight / dispScale) + Constants.BOTTOM_BT_SIZE_Y/2 + 5;
             dbg_result.text = "result:" + adY + " (320*480)";
         }
         else
@@ -101,10 +101,10 @@ public class GameMain : MonoBehaviour
             print("sukima:" + sukima);
             dbg_bottom.text = "bottom:" + sukima;
 
-            float hmdsh = Constants.AD_BUNNER_SIZE_Y * dispScale;
+            float bannerHeight = Constants.AD_BUNNER_SIZE_Y * dispScale;
 
             
-            float hamidashi = hmdsh - sukima;
+            float hamidashi = bannerHeight - sukima;
             print("hamidashi:" + hamidashi);
             dbg_hamidashi.text = "odd:" + hamidashi;
 

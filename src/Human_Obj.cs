@@ -121,20 +121,20 @@ public class Human_Obj : Character {
 		if (angle < 0) angle += 360;
 		changeSpriteDir();
 
-		Vector3 soulsPrTrans = soulSprite.transform.localPosition;
+		Vector3 soulPos = soulSprite.transform.localPosition;
 		Vector3 yourPos = gameObject.transform.localPosition;
-		if (dir == Constants.DIR_RIGHT) soulsPrTrans = new Vector3(-soulsPrTrans.x, soulsPrTrans.y, soulsPrTrans.z);
+		if (dir == Constants.DIR_RIGHT) soulPos = new Vector3(-soulPos.x, soulPos.y, soulPos.z);
 		// Keeps the soul offset combined with the human's x inside -160..160. For example, an
 		// offset of -60 with a term of -120 gives -180, so the offset is pulled back by 20 to -40.
-		if (soulsPrTrans.x + (-dir*yourPos.x) < -160) {
-			float arrow = (soulsPrTrans.x + (-dir*yourPos.x) + 160);
-			soulsPrTrans.x -= arrow;
+		if (soulPos.x + (-dir*yourPos.x) < -160) {
+			float overflow = (soulPos.x + (-dir*yourPos.x) + 160);
+			soulPos.x -= overflow;
 		}
-		if (soulsPrTrans.x - (-dir*yourPos.x) > 160) {
-			float arrow = (soulsPrTrans.x - (-dir*yourPos.x) - 160);
-			soulsPrTrans.x -= arrow;
+		if (soulPos.x - (-dir*yourPos.x) > 160) {
+			float overflow = (soulPos.x - (-dir*yourPos.x) - 160);
+			soulPos.x -= overflow;
 		}
-		soulSprite.transform.localPosition = soulsPrTrans;
+		soulSprite.transform.localPosition = soulPos;
 
 		TweenRotation tr = charaSprite.gameObject.AddComponent<TweenRotation>();
 		tr.from = new Vector3(0, 0, 0);

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// One test a job of ../shared/JOBS.md, played through the example's scene.
+/// One test for each thing the game does, played through the example's scene.
 /// </summary>
 public class JobTests : GameTest
 {

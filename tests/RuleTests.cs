@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The rules that the jobs rest on: the humans' catch-up and cap, and when the more-games window opens.
+/// The rules that the game rests on: the humans' catch-up and cap, and when the more-games window opens.
 /// </summary>
 public class RuleTests : GameTest
 {
